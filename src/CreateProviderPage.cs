@@ -9,7 +9,7 @@ using System.Windows.Navigation;
 using Microsoft.Phone.Controls;
 using Microsoft.Phone.Shell;
 using Search_service.Resources;
-using AppSettings;
+using static Search_service.AppSettings;
 namespace Search_service
 {
     public partial class CreateProviderPage : PhoneApplicationPage

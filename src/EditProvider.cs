@@ -10,7 +10,7 @@ using System.Windows.Navigation;
 using Microsoft.Phone.Controls;
 using Microsoft.Phone.Shell;
 using Search_service.Resources;
-using AppSettings;
+using static Search_service.AppSettings;
 using System.Windows.Media.Imaging;
 namespace Search_service
 {
@@ -20,7 +20,7 @@ namespace Search_service
         /// Working copy of the provider list, written back to settings only by Save.
         /// </summary>
         private ObservableCollection<SearchProvider> localList = new ObservableCollection<SearchProvider>();
-        AppSettings.AppSettings setting = new AppSettings.AppSettings();
+        AppSettings setting = new AppSettings();
         string ProviderName;
         bool isChanged;
         /// <summary>

@@ -6,7 +6,7 @@ using System.Windows.Input;
 using System.Windows.Navigation;
 using Microsoft.Phone.Controls;
 using Microsoft.Phone.Shell;
-using AppSettings;
+using static Search_service.AppSettings;
 using Microsoft.Phone.Tasks;
 using Search_service.Resources;
 
@@ -19,7 +19,7 @@ namespace Search_service
         /// <summary>
         /// Each page creates its own settings instance.
         /// </summary>
-        protected AppSettings.AppSettings settings = new AppSettings.AppSettings();
+        protected AppSettings settings = new AppSettings();
         
         
         public HistoryPage()

@@ -4,13 +4,13 @@ using System.Windows.Navigation;
 using Microsoft.Phone.Controls;
 using Microsoft.Phone.Shell;
 using Search_service.Resources;
-using AppSettings;
+using static Search_service.AppSettings;
 using System.ComponentModel;
 namespace Search_service
 {
     public partial class LicensePage : PhoneApplicationPage
     {
-        private AppSettings.AppSettings settings = new AppSettings.AppSettings();
+        private AppSettings settings = new AppSettings();
         public LicensePage()
         {
             InitializeComponent();
