@@ -79,7 +79,7 @@ namespace PhoneHost
         {
             if (echo)
                 output.WriteLine("> " + line);
-            Do(() => Command(line.Trim()));
+            Do(() => Command(line.TrimStart().TrimEnd('\r')));
         }
 
         void Do(Action action)
@@ -287,7 +287,7 @@ namespace PhoneHost
                     parts.Add("source " + (image.Source as BitmapImage)?.UriSource);
                     break;
                 case WebBrowser browser:
-                    parts.Add(browser.Source != null ? "address " + browser.Source : "page " + Quote(browser.SaveToString()));
+                    parts.Add(browser.Source != null ? "address " + browser.Source.AbsoluteUri : "page " + Quote(browser.SaveToString()));
                     break;
                 case ListPicker picker:
                     parts.Add("selected " + picker.SelectedIndex);

@@ -70,6 +70,8 @@ namespace Microsoft.Phone.Shell
         public static void SetProgressIndicator(DependencyObject element, ProgressIndicator progressIndicator)
         {
             ((PhoneApplicationPage)element).Progress = progressIndicator;
+            if (progressIndicator != null && progressIndicator.IsVisible)
+                Host.Print("progress: " + progressIndicator.Text);
         }
     }
 
