@@ -251,7 +251,7 @@ namespace Search_service {
 	        GoogleSuggestion item;
 	        int i;
 	        try {
-	            if ((this.ProcessingQuery(query) != string.Empty)) {
+	            if ((this.settings.Checkbox_suggestions && (this.ProcessingQuery(query) != string.Empty))) {
 	                // The list is cleared before the await, so the old suggestions disappear while
 	                // the request is pending. Overlapping requests can interleave their results.
 	                this.listOfSuggestions.Clear();
