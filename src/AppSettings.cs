@@ -154,11 +154,13 @@ namespace Search_service
         }
 
         /// <summary>
-        /// Clears every key in memory only; the storage file changes only once SaveSettings runs.
+        /// Clears every key and writes the cleared settings to the storage file at once, so the
+        /// reset survives the restart that follows it.
         /// </summary>
         public void ResetToDefault()
         {
             storage_settings.Clear();
+            SaveSettings();
         }
 
         // Этот метод служит для обновления значения в изолированном хранилище.

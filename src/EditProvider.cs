@@ -275,8 +275,8 @@ namespace Search_service
 
         int tmp;
         /// <summary>
-        /// Inserts "{0}" at the cursor, or moves an existing one there. Inserting at i after
-        /// removing three characters can throw when the cursor sat at the end of the text.
+        /// Inserts "{0}" at the cursor, or moves an existing one there. A cursor after the old "{0}"
+        /// stands three characters further left once it is removed.
         /// </summary>
         private void TextBox_string_ActionIconTapped(object sender, EventArgs e)
         {
@@ -288,9 +288,9 @@ namespace Search_service
                     TextBox_string.Text = TextBox_string.Text.Insert(i, @"{0}");
                 else
                 {
-                    TextBox_string.Text = TextBox_string.Text.Remove(TextBox_string.Text.IndexOf(@"{0}"), 3);
-                    TextBox_string.SelectionStart = i - 3;
-                    TextBox_string.Text = TextBox_string.Text.Insert(i, @"{0}");
+                    int old = TextBox_string.Text.IndexOf(@"{0}");
+                    TextBox_string.Text = TextBox_string.Text.Remove(old, 3);
+                    TextBox_string.Text = TextBox_string.Text.Insert(i <= old ? i : Math.Max(old, i - 3), @"{0}");
 
                 }
             }

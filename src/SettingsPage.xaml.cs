@@ -25,6 +25,10 @@ namespace Search_service
         {
             InitializeComponent();
 
+            // The switches show the stored settings; their handlers store each change.
+            ToggleSwitchGeo.IsChecked = settings.UseGeoSvc;
+            ToggleSwitchSuggestions.IsChecked = settings.Checkbox_suggestions;
+
             BuildLocalizedApplicationBar();
 
             var appSets = new AppSettings();
@@ -80,7 +84,10 @@ namespace Search_service
         }
         private void List_Selected_engine_Loaded(object sender, RoutedEventArgs e)
         {
-
+            // The default is read first, since filling the picker may select an item.
+            int index = settings.DefaultIndex;
+            List_Selected_engine.ItemsSource = settings.ListProviders;
+            List_Selected_engine.SelectedIndex = index;
         }
 
         private void Check_Suggestions_Checked(object sender, RoutedEventArgs e)
@@ -90,6 +97,8 @@ namespace Search_service
 
         private void List_Selected_engine_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
+            if (List_Selected_engine.SelectedIndex >= 0)
+                settings.DefaultIndex = List_Selected_engine.SelectedIndex;
         }
 
         /// <summary>
@@ -136,11 +145,13 @@ namespace Search_service
         private void ToggleSwitchGeo_Checked(object sender, RoutedEventArgs e)
         {
             ToggleSwitchGeo.Content = Search_service.Resources.AppResources.SwitchContentOn;
+            settings.UseGeoSvc = true;
         }
 
         private void ToggleSwitchGeo_Unchecked(object sender, RoutedEventArgs e)
         {
             ToggleSwitchGeo.Content = Search_service.Resources.AppResources.SwitchContentOff;
+            settings.UseGeoSvc = false;
         }
 
         private void BuildLocalizedApplicationBar()
@@ -195,11 +206,13 @@ namespace Search_service
         private void ToggleSwitchSuggestions_Checked(object sender, RoutedEventArgs e)
         {
             ToggleSwitchSuggestions.Content = Search_service.Resources.AppResources.SwitchContentOn;
+            settings.Checkbox_suggestions = true;
         }
 
         private void ToggleSwitchSuggestions_Unchecked(object sender, RoutedEventArgs e)
         {
             ToggleSwitchSuggestions.Content = Search_service.Resources.AppResources.SwitchContentOff;
+            settings.Checkbox_suggestions = false;
         }
 
         private void RunReview()
