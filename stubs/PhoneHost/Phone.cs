@@ -182,7 +182,8 @@ namespace PhoneHost
                     (Page.Tree().OfType<WebBrowser>().FirstOrDefault() ?? throw new Refused("no browser on this page")).Navigate(new Uri(words[1], UriKind.RelativeOrAbsolute));
                     break;
                 case "camera":
-                    PhotoCamera.Picture = Path.Combine(folder, line.Substring(words[0].Length + 1));
+                    string picture = Path.Combine(folder, line.Substring(words[0].Length + 1));
+                    PhotoCamera.Picture = File.Exists(picture) ? picture : throw new Refused("no picture " + picture);
                     break;
                 case "shutter":
                     CameraButtons.HalfPress();

@@ -19,8 +19,8 @@ namespace Microsoft.Phone
         }
 
         /// <summary>
-        /// Forgets the last app run: its settings in memory, its queue and timers, the focus and the camera key's
-        /// handlers. The settings are read again from the storage folder.
+        /// Forgets the last app run: its settings in memory, its queue and timers, the focus, the camera's picture
+        /// and its key's handlers. The settings are read again from the storage folder.
         /// </summary>
         internal static void NewRun(string storage)
         {
@@ -28,6 +28,7 @@ namespace Microsoft.Phone
             Dispatcher.Current = new Dispatcher();
             Control.Focused = null;
             CameraButtons.Reset();
+            PhotoCamera.Picture = null;
         }
     }
 
