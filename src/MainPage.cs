@@ -380,7 +380,7 @@ namespace Search_service {
 	    
 	    /// <summary>
 	    /// Buy handler. The last product without an active license is the one offered. isJimmyNeed
-	    /// ends false after a completed or skipped request and true if the request throws.
+	    /// ends false after a completed purchase or with nothing to buy, true otherwise.
 	    /// </summary>
 	    private async void CheckIsBought() {
 	        try {
@@ -399,9 +399,11 @@ namespace Search_service {
 	            try {
 	                if ((purchaseId != string.Empty)) {
 	                    await CurrentApp.RequestProductPurchaseAsync(purchaseId, false);
-	                    // Fulfillment is reported right after the request returns without checking
-	                    // the result. Even a cancelled purchase reaches this line and clears
-	                    // isJimmyNeed at 343.
+	                    // The licence is checked again after the request returns: a cancelled
+	                    // purchase returns too and leaves it inactive, and the add-on unpaid.
+	                    if ((CurrentApp.LicenseInformation.ProductLicenses[purchaseId].IsActive == false)) {
+	                        return;
+	                    }
 	                    CurrentApp.ReportProductFulfillment(purchaseId);
 	                    MessageBox.Show(Search_service.Resources.AppResources.Thanks, string.Empty, MessageBoxButton.OK);
 	                }
