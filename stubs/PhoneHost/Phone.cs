@@ -98,7 +98,7 @@ namespace PhoneHost
             }
             catch (Exception e)
             {
-                output.WriteLine("app crashed: " + e);
+                output.WriteLine("app crashed: " + e.GetType().Name + ": " + e.Message);
                 Closed = true;
             }
         }
@@ -119,9 +119,18 @@ namespace PhoneHost
             return line.Trim() == "ok" ? MessageBoxResult.OK : MessageBoxResult.Cancel;
         }
 
+        // How many words each command needs at least.
+        static readonly Dictionary<string, int> Words = new Dictionary<string, int>
+        {
+            { "type", 2 }, { "key", 3 }, { "tap", 2 }, { "icon", 2 }, { "item", 3 }, { "select", 3 }, { "menu", 3 }, { "check", 3 }, { "appbar", 2 }, { "link", 2 }, { "camera", 2 }
+        };
+
         void Command(string line)
         {
             string[] words = line.Split(' ');
+            int needed;
+            if (Words.TryGetValue(words[0], out needed) && words.Length < needed)
+                throw new Refused("too few words for " + words[0] + " (see README)");
             string rest = words.Length > 2 ? line.Substring(words[0].Length + words[1].Length + 2) : string.Empty;
             switch (words[0])
             {
@@ -152,15 +161,17 @@ namespace PhoneHost
                     Find<PhoneTextBox>(words[1]).TapIcon();
                     break;
                 case "item":
-                    Tap(Item(words[1], words[2]).Tree().First(e => e.HasTap));
+                    Tap(Item(words[1], words[2]).Tree().FirstOrDefault(e => e.HasTap) ?? throw new Refused(words[1] + "'s items can't be tapped"));
                     break;
                 case "select":
                     var list = Find<ItemsControl>(words[1]);
                     Item(words[1], words[2]);
                     if (list is ListPicker picker)
                         picker.SelectedIndex = int.Parse(words[2]);
+                    else if (list is LongListMultiSelector multi)
+                        multi.SelectedItems.Add(list.ItemsSource[int.Parse(words[2])]);
                     else
-                        ((LongListMultiSelector)list).SelectedItems.Add(list.ItemsSource[int.Parse(words[2])]);
+                        throw new Refused(words[1] + "'s items can't be selected");
                     break;
                 case "menu":
                     int n;

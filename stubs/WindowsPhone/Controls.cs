@@ -154,7 +154,7 @@ namespace Microsoft.Phone.Controls
         {
             if (uri == null || !uri.IsAbsoluteUri || uri.Scheme != Uri.UriSchemeHttp && uri.Scheme != Uri.UriSchemeHttps)
             {
-                NavigationFailed?.Invoke(this, new NavigationFailedEventArgs(uri, new ArgumentException("The address is not a web address.")));
+                NavigationFailed?.Invoke(this, new NavigationFailedEventArgs());
                 return;
             }
             var e = new NavigatingEventArgs(uri);
@@ -175,14 +175,14 @@ namespace Microsoft.Phone.Controls
         {
             Source = uri;
             html = null;
-            Navigated?.Invoke(this, new NavigationEventArgs(null, uri));
-            Dispatcher.BeginInvoke(() => LoadCompleted?.Invoke(this, new NavigationEventArgs(null, uri)));
+            Navigated?.Invoke(this, new NavigationEventArgs(uri));
+            Dispatcher.BeginInvoke(() => LoadCompleted?.Invoke(this, new NavigationEventArgs(uri)));
         }
 
         public void NavigateToString(string html)
         {
             this.html = html;
-            Dispatcher.BeginInvoke(() => LoadCompleted?.Invoke(this, new NavigationEventArgs(null, null)));
+            Dispatcher.BeginInvoke(() => LoadCompleted?.Invoke(this, new NavigationEventArgs(null)));
         }
 
         /// <summary>

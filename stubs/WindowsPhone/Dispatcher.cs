@@ -61,7 +61,7 @@ namespace System.Windows.Threading
                         TimeSpan wait = timer == null ? Limit : timer.Due - DateTime.UtcNow;
                         if (wait <= TimeSpan.Zero)
                             next = timer.Fire;
-                        else if (timer != null && wait < TimeSpan.FromSeconds(1) || running > 0)
+                        else if ((timer != null && wait < TimeSpan.FromSeconds(1)) || running > 0)
                             Monitor.Wait(queue, wait < TimeSpan.FromMilliseconds(50) ? wait : TimeSpan.FromMilliseconds(50));
                         else
                             return;

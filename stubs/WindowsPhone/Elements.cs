@@ -204,7 +204,7 @@ namespace System.Windows
 
 namespace System.Windows.Input
 {
-    public enum Key { None, Enter, Space, A }
+    public enum Key { None, Enter, A }
 
     public class KeyEventArgs : RoutedEventArgs
     {

@@ -58,13 +58,10 @@ namespace System.Windows.Navigation
 
     public class NavigationEventArgs : EventArgs
     {
-        public NavigationEventArgs(object content, Uri uri)
+        internal NavigationEventArgs(Uri uri)
         {
-            Content = content;
             Uri = uri;
         }
-
-        public object Content { get; }
 
         public Uri Uri { get; }
 
@@ -76,16 +73,6 @@ namespace System.Windows.Navigation
 
     public class NavigationFailedEventArgs : EventArgs
     {
-        internal NavigationFailedEventArgs(Uri uri, Exception exception)
-        {
-            Uri = uri;
-            Exception = exception;
-        }
-
-        public Uri Uri { get; }
-
-        public Exception Exception { get; }
-
         public bool Handled { get; set; }
     }
 }
@@ -185,7 +172,7 @@ namespace Microsoft.Phone.Controls
         void Show(PhoneApplicationPage page, bool forward)
         {
             var old = Content as PhoneApplicationPage;
-            var e = new NavigationEventArgs(page, page.Address);
+            var e = new NavigationEventArgs(page.Address);
             if (old != null)
             {
                 old.OnNavigatedFrom(e);
