@@ -165,17 +165,16 @@ namespace PhoneHost
                     break;
                 case "select":
                     var list = Find<ItemsControl>(words[1]);
-                    Item(words[1], words[2]);
+                    int index = Index(list, words[2]);
                     if (list is ListPicker picker)
-                        picker.SelectedIndex = int.Parse(words[2]);
+                        picker.SelectedIndex = index;
                     else if (list is LongListMultiSelector multi)
-                        multi.SelectedItems.Add(list.ItemsSource[int.Parse(words[2])]);
+                        multi.SelectedItems.Add(list.ItemsSource[index]);
                     else
                         throw new Refused(words[1] + "'s items can't be selected");
                     break;
                 case "menu":
-                    int n;
-                    bool isItem = words.Length > 3 && int.TryParse(words[2], out n);
+                    bool isItem = words.Length > 3 && int.TryParse(words[2], out _);
                     FrameworkElement held = isItem ? Item(words[1], words[2]) : Find<FrameworkElement>(words[1]);
                     string header = isItem ? rest.Substring(words[2].Length + 1) : rest;
                     ContextMenu menu = held.Tree().Select(e => e.Menu).FirstOrDefault(m => m != null) ?? throw new Refused("no menu on " + words[1]);
@@ -220,10 +219,15 @@ namespace PhoneHost
         FrameworkElement Item(string name, string index)
         {
             var list = Find<ItemsControl>(name);
+            return list.Visuals[Index(list, index)] ?? new FrameworkElement();
+        }
+
+        static int Index(ItemsControl list, string index)
+        {
             int i;
             if (!int.TryParse(index, out i) || i < 0 || i >= list.Visuals.Count)
-                throw new Refused(name + " has no item " + index);
-            return list.Visuals[i] ?? new FrameworkElement();
+                throw new Refused((list.Name ?? list.Handlers.FirstOrDefault()) + " has no item " + index);
+            return i;
         }
 
         /// <summary>
@@ -296,7 +300,7 @@ namespace PhoneHost
                         parts.Add(Quote(control.Content));
                     break;
                 case Image image:
-                    parts.Add("source " + (image.Source as BitmapImage)?.UriSource);
+                    parts.Add(Source(image));
                     break;
                 case WebBrowser browser:
                     parts.Add(browser.Source != null ? "address " + browser.Source.AbsoluteUri : "page " + Quote(browser.SaveToString()));
@@ -316,9 +320,14 @@ namespace PhoneHost
         {
             FrameworkElement visual = list.Visuals[index];
             if (visual != null)
-                return string.Join(" ", visual.Tree().Select(e => e is TextBlock t ? Quote(t.Text) : e is Image i ? "source " + (i.Source as BitmapImage)?.UriSource : null).Where(s => s != null));
+                return string.Join(" ", visual.Tree().Select(e => e is TextBlock t ? Quote(t.Text) : e is Image i ? Source(i) : null).Where(s => s != null));
             object item = list.ItemsSource[index];
             return Quote(list.DisplayMemberPath == null ? item : item.GetType().GetProperty(list.DisplayMemberPath).GetValue(item));
+        }
+
+        static string Source(Image image)
+        {
+            return "source " + (image.Source as BitmapImage)?.UriSource;
         }
 
         static string Quote(object value)
