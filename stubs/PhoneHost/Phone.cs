@@ -73,6 +73,9 @@ namespace PhoneHost
             string line;
             while (!Closed && (line = input.ReadLine()) != null)
                 Run(line);
+            // The end of the input puts the app away, and the phone saves its settings then, as on leaving it.
+            if (!Closed)
+                IsolatedStorageSettings.ApplicationSettings.Save();
         }
 
         public void Run(string line)
