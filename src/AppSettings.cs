@@ -392,8 +392,10 @@ namespace Search_service
             items.Insert(0,  new HistoryItem(name, uri));
 
             // обновить историю в хранилище
-            if (AddOrUpdateValue(HistoryKeyName, items))
-                SaveSettings();
+            // Saved every time: items is the stored list itself, so AddOrUpdateValue reports no
+            // change.
+            AddOrUpdateValue(HistoryKeyName, items);
+            SaveSettings();
         }
 
         // доступ к параметрам запуска

@@ -49,6 +49,8 @@ namespace Search_service
         {
             if (!BrowserNavigating)
             {
+                // An address typed without Enter gets its scheme here, as Enter gives it.
+                AddressBox.Text = AutoUriStringCorrect(AddressBox.Text);
                 var Uri = this.TryAcceptUri();
                 if (Uri != null)
                 {
@@ -109,8 +111,8 @@ namespace Search_service
 
         private byte WhatContains(string uri)
         {
-            if (uri.Contains(@"http://")) return 1;//1 - http://
-            if (uri.Contains(@"https://")) return 2;//2 - https://
+            if (uri.StartsWith(@"http://")) return 1;//1 - http://
+            if (uri.StartsWith(@"https://")) return 2;//2 - https://
             return 0;//if don't contains - 0
             
         }
@@ -171,7 +173,7 @@ namespace Search_service
 
         /// <summary>
         /// A new progress indicator is made on every navigation. BrowserNavigating stays true until
-        /// LoadCompleted runs, which blocks the accept button.
+        /// LoadCompleted or NavigationFailed runs, which blocks the accept button.
         /// </summary>
         void Browser_Navigating(object sender, NavigatingEventArgs e)
         {
@@ -237,11 +239,13 @@ namespace Search_service
         #region BrowserStartPage
 
         /// <summary>
-        /// The tray indicator is removed on failure, but BrowserNavigating is not reset here.
+        /// The tray indicator is removed on failure, and BrowserNavigating is reset so accept
+        /// works again.
         /// </summary>
         private void Browser_NavigationFailed(object sender, NavigationFailedEventArgs e)
         {
             SystemTray.SetProgressIndicator(this, null);
+            BrowserNavigating = false;
         }
         #endregion
     }

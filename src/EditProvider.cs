@@ -76,13 +76,13 @@ namespace Search_service
         /// <summary>
         /// Returns a new provider, or null if a field is empty or the name or keyword matches
         /// another entry, ignoring case. In edit mode, a match against the entry being replaced is
-        /// allowed. With an empty list the loop never runs and isOkay stays false, so the result is
-        /// null.
+        /// allowed. With an empty list the loop never runs and isOkay stays true, so the provider is
+        /// built.
         /// </summary>
         private SearchProvider AddProvider(string name, string key, string searchstr, bool isUserAdd, Uri favicon)
         {
             SearchProvider provider = null;
-            bool isOkay = false;
+            bool isOkay = true;
             if (name != String.Empty && key != String.Empty && searchstr != String.Empty)
             {
                 for (int i = 0; i <= localList.Count - 1; i++)
@@ -143,8 +143,8 @@ namespace Search_service
 
         private byte WhatContains(string uri)
         {
-            if (uri.Contains(@"http://")) return 1;//1 - http://
-            if (uri.Contains(@"https://")) return 2;//2 - https://
+            if (uri.StartsWith(@"http://")) return 1;//1 - http://
+            if (uri.StartsWith(@"https://")) return 2;//2 - https://
             return 0;//if don't contains - 0
 
         }

@@ -69,9 +69,9 @@ namespace Search_service
         private void StackPanel_Tap(object sender, GestureEventArgs e)
         {
             var ep = (FrameworkElement)sender;
-            // The address is passed raw into the query string. Its own "&" or "#" would split the
+            // The address is escaped into the query string, so its own "&" or "#" stays in the
             // parameter.
-            if (ep.DataContext != null)  NavigationService.Navigate(new Uri(string.Format("/SearchResultPage.xaml?Query={0}", ((AppSettings.HistoryItem)ep.DataContext).uri.AbsoluteUri), UriKind.Relative));
+            if (ep.DataContext != null)  NavigationService.Navigate(new Uri(string.Format("/SearchResultPage.xaml?Query={0}", Uri.EscapeDataString(((AppSettings.HistoryItem)ep.DataContext).uri.AbsoluteUri)), UriKind.Relative));
            
         }
 

@@ -183,10 +183,11 @@ namespace Search_service {
 	    
 	    /// <summary>
 	    /// Returns the text to put into the provider URL, or empty if nothing but whitespace
-	    /// remains. "+" is escaped first so it is not read as a space.
+	    /// remains. "+" is escaped first so it is not read as a space, and "&" and "#" so they do
+	    /// not end the query.
 	    /// </summary>
 	    private string ProcessingQuery(string query) {
-	        query = query.Replace("+", "%2B");
+	        query = query.Replace("+", "%2B").Replace("&", "%26").Replace("#", "%23");
 	        if (this.isDefaultUsing) {
 	            if ((query.Trim() != string.Empty)) {
 	                return query;
@@ -236,9 +237,9 @@ namespace Search_service {
 	    private void search(string search_query) {
 	        Uri query = this.processingUri(this.ProcessingQuery(search_query));
 	        if ((query != null)) {
-	            // The absolute provider URL goes in as the Query parameter without further
-	            // escaping. Any '&' it contains would split the parameters.
-	            this.NavigationService.Navigate(new Uri(string.Format("/SearchResultPage.xaml?Query={0}", query.AbsoluteUri), UriKind.Relative));
+	            // The absolute provider URL goes in escaped as the Query parameter, so any '&' it
+	            // contains stays in it.
+	            this.NavigationService.Navigate(new Uri(string.Format("/SearchResultPage.xaml?Query={0}", Uri.EscapeDataString(query.AbsoluteUri)), UriKind.Relative));
 	        }
 	    }
 	    
@@ -253,11 +254,13 @@ namespace Search_service {
 	        try {
 	            if ((this.settings.Checkbox_suggestions && (this.ProcessingQuery(query) != string.Empty))) {
 	                // The list is cleared before the await, so the old suggestions disappear while
-	                // the request is pending. Overlapping requests can interleave their results.
+	                // the request is pending, and again after it, so overlapping requests do not
+	                // add to each other's results.
 	                this.listOfSuggestions.Clear();
 	                // Suggestions are requested in the UI language's two-letter code, such as
 	                // "en".
 	                Results = await this.suggestionAPI.GetSearchSuggestions(this.ProcessingQuery(query), Thread.CurrentThread.CurrentUICulture.TwoLetterISOLanguageName);
+	                this.listOfSuggestions.Clear();
 	                for (i = 0; (i <= (Results.Count - 1)); i++) {
 	                    this.listOfSuggestions.Add(Results[i]);
 	                }

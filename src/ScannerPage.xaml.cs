@@ -48,7 +48,7 @@ namespace Search_service
 
                 // A half-press starts a focus, and the AutoFocusCompleted handler then scans one
                 // frame.
-                CameraButtons.ShutterKeyHalfPressed += (o, arg) => _photoCamera.Focus();
+                CameraButtons.ShutterKeyHalfPressed += new EventHandler(OnShutterKeyHalfPressed);
 
 
                 _photoCamera.AutoFocusCompleted += new EventHandler<CameraOperationCompletedEventArgs>(PhotoCameraAutoFocusCompleted);
@@ -60,6 +60,11 @@ namespace Search_service
             {
                 MessageBox.Show(ex.Message);
             }
+        }
+
+        private void OnShutterKeyHalfPressed(object sender, EventArgs e)
+        {
+            _photoCamera.Focus();
         }
 
         /// <summary>
@@ -113,7 +118,8 @@ namespace Search_service
             }
             catch (System.Exception ex)
             {
-                MessageBox.Show(ex.Message);
+                // Initialized comes off the UI thread, so the message goes through the Dispatcher.
+                Dispatcher.BeginInvoke(() => MessageBox.Show(ex.Message));
             }
         }
 
@@ -254,18 +260,19 @@ namespace Search_service
                 else
                 {
                     // Text that is not a link goes back to the main page as the search query.
-                    NavigationService.Navigate(new Uri("/MainPage.xaml" + "?query=" + _result.ToString(), UriKind.Relative));
+                    NavigationService.Navigate(new Uri("/MainPage.xaml" + "?query=" + Uri.EscapeDataString(_result.ToString()), UriKind.Relative));
                 }
         }
 
         /// <summary>
-        /// Leaving the page always detaches the camera handlers and disposes the camera, so the
-        /// next OnNavigatedTo starts from a fresh instance.
+        /// Leaving the page always detaches the camera and camera key handlers, disposes the camera
+        /// and clears the ready flag, so the next OnNavigatedTo starts from a fresh instance.
         /// </summary>
         protected override void OnNavigatedFrom(NavigationEventArgs e)
         {
             try
             {
+                CameraButtons.ShutterKeyHalfPressed -= new EventHandler(OnShutterKeyHalfPressed);
                 if (!_isInitialized)
                 {
                     if (e.IsNavigationInitiator && _isInitialized && _photoCamera != null)
@@ -290,6 +297,7 @@ namespace Search_service
                     _photoCamera.AutoFocusCompleted -= new EventHandler<CameraOperationCompletedEventArgs>(PhotoCameraAutoFocusCompleted);
 
                     _photoCamera.Dispose();
+                    _isInitialized = false;
                     base.OnNavigatedFrom(e);
                 }
             }

@@ -43,9 +43,13 @@ namespace Search_service
             }
         }
 
+        /// <summary>
+        /// Loaded comes again each time the page is shown again; the query is loaded only the
+        /// first time, so the page keeps where the user went in it.
+        /// </summary>
         private void PhoneApplicationPage_Loaded(object sender, RoutedEventArgs e)
         {
-            if (NavigationContext.QueryString.ContainsKey("Query"))
+            if (this.Query == null && NavigationContext.QueryString.ContainsKey("Query"))
             {
                 this.Query = NavigationContext.QueryString["Query"].ToString();
                 // "+" is escaped so a literal plus in the query reaches the provider instead of
@@ -177,7 +181,8 @@ namespace Search_service
         }
         private void CopyLinkItem_Click(object sender, EventArgs e)
         {
-            Clipboard.SetText(WebBrowser_Search.Source.AbsoluteUri);
+            if (WebBrowser_Search.Source != null)
+                Clipboard.SetText(WebBrowser_Search.Source.AbsoluteUri);
         }
         private void IconBtn_Open_Click(object sender, EventArgs e)
         {

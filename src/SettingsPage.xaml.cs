@@ -134,7 +134,7 @@ namespace Search_service
             AppSettings.SearchProvider mi = (AppSettings.SearchProvider)menuItem.DataContext;
 
             //передадим заголовок, для адекватности
-            this.NavigationService.Navigate(new Uri("/EditProvider.xaml" + "?ItemName=" + mi.name + "&Header=" + Search_service.Resources.AppResources.EditProvCaption, UriKind.Relative));
+            this.NavigationService.Navigate(new Uri("/EditProvider.xaml" + "?ItemName=" + Uri.EscapeDataString(mi.name) + "&Header=" + Search_service.Resources.AppResources.EditProvCaption, UriKind.Relative));
         }
 
         private void List_Selected_engine_LayoutUpdated(object sender, EventArgs e)

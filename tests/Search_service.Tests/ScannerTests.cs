@@ -36,6 +36,7 @@ namespace Search_service.Tests
             Assert.Contains("TextBlock_Result \"hello world\"", steps[6]);
             Assert.Contains("clipboard: hello world", steps[7]);
             Assert.Contains("search_box \"hello world\"", steps[9]);
+            Assert.Single(steps[12].Split("vibrate").Skip(1));
             Assert.Contains("TextBlock_Result \"https://example.com/\"", steps[13]);
             Assert.Contains("system browser: https://example.com/", steps[14]);
             Assert.Contains("page: /MainPage.xaml", steps[15]);

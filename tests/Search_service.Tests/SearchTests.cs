@@ -10,10 +10,11 @@ namespace Search_service.Tests
         [Fact]
         public void Enter_searches_the_default_provider_with_plus_escaped()
         {
-            string[] steps = Accepted(NewStorage(), "type search_box c++ cats", "key search_box Enter", "show");
+            string[] steps = Accepted(NewStorage(), "type search_box c++ cats", "key search_box Enter", "show", "back", "type search_box a&b #c", "key search_box Enter", "show");
 
             Assert.Contains("page: /SearchResultPage.xaml", steps[2]);
             Assert.Contains("WebBrowser_Search address https://www.google.com/search?q=c%2B%2B%20cats", steps[3]);
+            Assert.Contains("WebBrowser_Search address https://www.google.com/search?q=a%26b%20%23c", steps[7]);
         }
 
         [Fact]
@@ -65,6 +66,11 @@ namespace Search_service.Tests
 
             Assert.Contains("0: \"dogs\" \"https://en.wikipedia.org/w/index.php?search=dogs\"\n    1: \"cats\" \"https://www.google.com/search?q=cats\"", steps[2]);
             Assert.Contains("address https://www.google.com/search?q=cats", steps[4]);
+
+            string[] two = Run(NewStorage(), SettingsTests.WithMine, "type search_box mi cats", "key search_box Enter", "show", "back", "appbar " + AppResources.MainPageAppBarHistory,
+                "item LongList_History 0", "show");
+            Assert.Contains("address http://example.com/?q=cats&lang=en", two[3]);
+            Assert.Contains("address http://example.com/?q=cats&lang=en", two[7]);
         }
 
         [Fact]

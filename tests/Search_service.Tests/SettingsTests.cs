@@ -13,12 +13,13 @@ namespace Search_service.Tests
         static readonly string Save = "appbar " + AppResources.EditProvAppBarSave;
 
         /// <summary>
-        /// Stores the licence accepted and a user-added provider, "Mine", after the built-in ones.
+        /// Stores the licence accepted and a user-added provider, "Mine", after the built-in ones; its template has two
+        /// parameters.
         /// </summary>
-        static void WithMine(AppSettings settings)
+        internal static void WithMine(AppSettings settings)
         {
             settings.isAccepted = true;
-            settings.ListProviders.Add(new AppSettings.SearchProvider("Mine", "http://example.com/?q={0}", "mi", new Uri("/images/Search-ico.png", UriKind.Relative), true));
+            settings.ListProviders.Add(new AppSettings.SearchProvider("Mine", "http://example.com/?q={0}&lang=en", "mi", new Uri("/images/Search-ico.png", UriKind.Relative), true));
             settings.SaveSettings();
         }
 
@@ -104,7 +105,8 @@ namespace Search_service.Tests
         {
             string accept = "appbar " + AppResources.PageCreateProvAccept;
             string[] steps = Accepted(NewStorage(), Settings, Add, "tap Button_AddVar", "show", "type AddressBox example.com/search?q=test", "key AddressBox Enter", "show", accept, "show",
-                "tap Button_AddVar", "type AddressBox example.com/about", "key AddressBox Enter", accept, "ok", "show");
+                "tap Button_AddVar", "type AddressBox example.com/about", "key AddressBox Enter", accept, "ok", "show",
+                "type AddressBox example.com/find?s=x", accept);
 
             Assert.Contains("Browser page " + Quote(AppResources.HelpHtml), steps[4]);
             Assert.Contains("AddressBox \"http://example.com/search?q=test\"", steps[7]);
@@ -112,6 +114,7 @@ namespace Search_service.Tests
             Assert.Contains("TextBox_string \"http://example.com/search?q={0}\"", steps[9]);
             Assert.Contains(AppResources.PageCreateProvMsgBoxText, steps[13]);
             Assert.Contains("CreateProviderPage", steps[15]);
+            Assert.Contains("page: /EditProvider.xaml", steps[17]);
         }
     }
 }
