@@ -31,7 +31,7 @@ namespace Search_service
                     // Replies starting with the UTF-8 byte order mark EF BB BF are kept as they
                     // are; any other reply is taken to be Windows-1251 and converted to UTF-8
                     // first.
-                    if (buf[0] != 0xef || buf[1] != 0xbb || buf[2] != 0xbf)
+                    if (buf.Length < 3 || buf[0] != 0xef || buf[1] != 0xbb || buf[2] != 0xbf)
                     {
                         buf = Encoding.Convert(new MSPToolkit.Encodings.Windows1251Encoding(), Encoding.UTF8, buf);
                     }
@@ -41,6 +41,7 @@ namespace Search_service
             }
             catch (Exception)
             {
+                throw;
             }
 
             XDocument document = XDocument.Parse(xml);
