@@ -258,8 +258,8 @@ namespace Search_service {
 	                // add to each other's results.
 	                this.listOfSuggestions.Clear();
 	                // Suggestions are requested in the UI language's two-letter code, such as
-	                // "en".
-	                Results = await this.suggestionAPI.GetSearchSuggestions(this.ProcessingQuery(query), Thread.CurrentThread.CurrentUICulture.TwoLetterISOLanguageName);
+	                // "en", with the query unescaped, as the API escapes it itself.
+	                Results = await this.suggestionAPI.GetSearchSuggestions(Uri.UnescapeDataString(this.ProcessingQuery(query)), Thread.CurrentThread.CurrentUICulture.TwoLetterISOLanguageName);
 	                this.listOfSuggestions.Clear();
 	                for (i = 0; (i <= (Results.Count - 1)); i++) {
 	                    this.listOfSuggestions.Add(Results[i]);

@@ -24,9 +24,8 @@ namespace Search_service
                 using (HttpClient client = new HttpClient())
                 {
                     byte[] buf;
-                    // The query fills the {0} slot of the SuggestionServer resource string exactly
-                    // as given.
-                    buf = await client.GetByteArrayAsync(string.Format(Resources.AppResources.SuggestionServer, query));
+                    // The query is escaped into the {0} slot of the SuggestionServer resource string.
+                    buf = await client.GetByteArrayAsync(string.Format(Resources.AppResources.SuggestionServer, Uri.EscapeDataString(query)));
 
                     // Replies starting with the UTF-8 byte order mark EF BB BF are kept as they
                     // are; any other reply is taken to be Windows-1251 and converted to UTF-8
